@@ -1,0 +1,9 @@
+namespace Entities.Fabrication
+{
+    public enum FabricatorState
+    {
+        Pending,
+        Ready,
+        Fabricating
+    }
+}

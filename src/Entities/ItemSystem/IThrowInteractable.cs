@@ -1,0 +1,7 @@
+namespace Entities.ItemSystem
+{
+    public interface IThrowInteractable
+    {
+        void ThrowInteraction(PhysicalItem item);
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Entities.Player.Interaction
+{
+    public abstract class AInteractionController : MonoBehaviour
+    {
+        public abstract bool Interact(InteractionType interactionType);
+    }
+}

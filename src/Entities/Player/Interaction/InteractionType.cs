@@ -1,0 +1,8 @@
+namespace Entities.Player.Interaction
+{
+    public enum InteractionType
+    {
+        Default,
+        Alternative
+    }
+}

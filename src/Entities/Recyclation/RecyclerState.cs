@@ -1,0 +1,9 @@
+namespace Entities.Recyclation
+{
+    public enum RecyclerState
+    {
+        Pending,
+        Recycling,
+        Done
+    }
+}

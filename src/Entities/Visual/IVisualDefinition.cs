@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Entities.Visual
+{
+    public interface IVisualDefinition
+    {
+        public GameObject VisualPrefab { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Fragment.Core.Pooling
+{
+    public interface IPoolable
+    {
+        void OnRestored();
+        void OnReturnedToPool();
+    }
+}

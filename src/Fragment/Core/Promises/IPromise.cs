@@ -1,0 +1,12 @@
+using System;
+
+namespace Fragment.Core.Promises
+{
+    public interface IPromise : IBasePromise
+    {
+        IPromise Then(Action action);
+        void     Dispatch();
+
+        void RemoveListener(Action action);
+    }
+}

@@ -1,0 +1,9 @@
+namespace Fragment.Extensions.OdinExtensions
+{
+    public enum EditorIconsBundle
+    {
+        Odin,
+        Custom,
+        FontAwesome
+    }
+}

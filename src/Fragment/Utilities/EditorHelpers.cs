@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Fragment.Utilities
+{
+    public static class EditorHelpers
+    {
+        public static void CreateDirectory(string path)
+        {
+        }
+    }
+}
