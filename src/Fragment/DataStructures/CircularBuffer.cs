@@ -41,7 +41,7 @@ namespace Fragment.DataStructures
             {
                 _head = (_head + 1) % _size;                
             }
-            else if (_tail == _head)
+            else if ((_tail + 1) % _size == _head)
             {
                 _isFull = true;
             }
@@ -58,6 +58,7 @@ namespace Fragment.DataStructures
             }
             
             T item = _buffer[_head];
+            _buffer[_head] = null;
             _head = (_head + 1) % _size;
             _isFull = false;
             return item;

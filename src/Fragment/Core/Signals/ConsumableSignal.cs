@@ -74,10 +74,13 @@ namespace Fragment.Core.Signals
         {
             public int Priority;
             public Func<bool> Callback;
+            private static int _nextOrder;
+            private readonly int _order = _nextOrder++;
 
             public int CompareTo(Listener other)
             {
-                return Priority.CompareTo(other.Priority);
+                // Equal priorities keep the order they were added in instead of counting as one.
+                return Priority != other.Priority ? Priority.CompareTo(other.Priority) : _order.CompareTo(other._order);
             }
 
             public Listener(Func<bool> callback, int priority)

@@ -1,0 +1,25 @@
+using System;
+using UnityEngine;
+
+namespace Host
+{
+    /// <summary>
+    /// Does the engine's part: builds the content, starts the engine stand-in from Bootstrap and scene 0,
+    /// then plays the game with the commands read from standard input.
+    /// </summary>
+    public static class Program
+    {
+        public static void Main()
+        {
+            Content.Register();
+            Engine.Start();
+            // Runs until the startup game mode has loaded the menu, as the engine would before anyone types.
+            Engine.Wait(0.1f);
+            string line;
+            while ((line = Console.ReadLine()) != null && Commands.Run(line))
+            {
+            }
+            Console.WriteLine(Engine.QuitRequested ? "The application quit." : "The host ends.");
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+namespace Fragment.Core.Services
+{
+    /// <summary>
+    /// Registers itself with the Kernel as T while it exists.
+    /// </summary>
+    public abstract class AService<T> : MonoBehaviour, IService where T : class, IService
+    {
+        protected virtual void Awake()
+        {
+            Kernel.RegisterService<T>(this as T);
+        }
+
+        protected virtual void OnDestroy()
+        {
+            // The kernel may already be gone when everything is torn down.
+            if (Kernel.HasInstance)
+            {
+                Kernel.UnregisterService<T>(this as T);
+            }
+        }
+    }
+}

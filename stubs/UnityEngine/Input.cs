@@ -1,0 +1,46 @@
+// Stand-in for the engine's legacy Input class (engine not available here): reads the stand-in
+// UnityEngine.InputSystem.Keyboard, so keys pressed by the host show here too.
+using UnityEngine.InputSystem;
+
+namespace UnityEngine
+{
+    public enum KeyCode
+    {
+        None = 0,
+        Tab = 9,
+        Space = 32,
+        Alpha0 = 48,
+        Alpha1 = 49,
+        Alpha2 = 50,
+        Alpha3 = 51,
+        Alpha4 = 52,
+        Alpha5 = 53,
+        Alpha6 = 54,
+        Alpha7 = 55,
+        Alpha8 = 56,
+        Alpha9 = 57,
+        A = 97,
+        D = 100,
+        E = 101,
+        S = 115,
+        W = 119
+    }
+
+    public static class Input
+    {
+        /// <summary>True while the key is held.</summary>
+        public static bool GetKey(KeyCode key) => TryGetControl(key, out InputControl control) && control.IsPressed;
+
+        /// <summary>True in the frame the key went down.</summary>
+        public static bool GetKeyDown(KeyCode key) =>
+            TryGetControl(key, out InputControl control) && control.WasPressedThisFrame;
+
+        private static bool TryGetControl(KeyCode key, out InputControl control)
+        {
+            string keyName = key.ToString();
+
+            return Keyboard.current.TryGetControl(keyName.StartsWith("Alpha") ? keyName.Substring(5) : keyName,
+                out control);
+        }
+    }
+}

@@ -1,0 +1,34 @@
+// Stand-in for UnityEngine.Matrix4x4 (engine not available here): only identity and TRS, for Gizmos.matrix.
+namespace UnityEngine
+{
+    public struct Matrix4x4
+    {
+        // mRC: row R, column C.
+        public float m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33;
+
+        public static Matrix4x4 identity => new Matrix4x4 { m00 = 1, m11 = 1, m22 = 1, m33 = 1 };
+
+        /// <summary>Translation, rotation and scale: a point is scaled, then rotated, then moved.</summary>
+        public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
+        {
+            Vector3 c0 = q * Vector3.right * s.x;
+            Vector3 c1 = q * Vector3.up * s.y;
+            Vector3 c2 = q * Vector3.forward * s.z;
+            return new Matrix4x4
+            {
+                m00 = c0.x, m10 = c0.y, m20 = c0.z,
+                m01 = c1.x, m11 = c1.y, m21 = c1.z,
+                m02 = c2.x, m12 = c2.y, m22 = c2.z,
+                m03 = pos.x, m13 = pos.y, m23 = pos.z, m33 = 1,
+            };
+        }
+
+        public Vector3 MultiplyPoint3x4(Vector3 p)
+        {
+            return new Vector3(
+                m00 * p.x + m01 * p.y + m02 * p.z + m03,
+                m10 * p.x + m11 * p.y + m12 * p.z + m13,
+                m20 * p.x + m21 * p.y + m22 * p.z + m23);
+        }
+    }
+}
