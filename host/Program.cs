@@ -11,15 +11,23 @@ namespace Host
     {
         public static void Main()
         {
-            Content.Register();
-            Engine.Start();
-            // Runs until the startup game mode has loaded the menu, as the engine would before anyone types.
-            Engine.Wait(0.1f);
+            Start();
             string line;
             while ((line = Console.ReadLine()) != null && Commands.Run(line))
             {
             }
             Console.WriteLine(Engine.QuitRequested ? "The application quit." : "The host ends.");
+        }
+
+        /// <summary>
+        /// Registers the content, starts the engine stand-in and runs until the startup game mode has
+        /// opened the menu, as the engine would before anyone types.
+        /// </summary>
+        public static void Start()
+        {
+            Content.Register();
+            Engine.Start();
+            Engine.Wait(0.1f);
         }
     }
 }

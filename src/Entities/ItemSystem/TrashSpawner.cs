@@ -30,9 +30,6 @@ namespace Entities.ItemSystem
         private void OnRoundStarted()
         {
             TrashDefinition[] trash = _TrashProvider.Trash.ToArray();
-            if (trash.Length == 0)
-                return;
-
             foreach (Transform spawnPoint in _SpawnPoints)
             {
                 PhysicalItem item = Kernel.Service<ItemManager>().SpawnItem(trash[_random.Next(trash.Length)]);

@@ -11,7 +11,7 @@ namespace UnityEngine
 
         /// <summary>Fills results with the colliders the box touches; returns how many (at most results.Length).</summary>
         public static int OverlapBoxNonAlloc(Vector3 center, Vector3 halfExtents, Collider[] results,
-            Quaternion orientation, int layerMask = -1, QueryTriggerInteraction queryTriggerInteraction = 0)
+            Quaternion orientation, int layerMask = -1, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
             int count = 0;
             foreach (Collider c in Object.FindObjectsOfType<Collider>())
@@ -35,7 +35,7 @@ namespace UnityEngine
         /// within maxDistance. Colliders the sphere already touches at the origin are not seen.
         /// </summary>
         public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity,
-            int layerMask = -1, QueryTriggerInteraction queryTriggerInteraction = 0)
+            int layerMask = -1, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
             hitInfo = default;
             bool found = false;

@@ -17,11 +17,8 @@ namespace Fragment.Core.GameModes
         /// </summary>
         private void Start()
         {
-            if (_StartupGameMode != null)
-            {
-                bool asOverride = SceneManager.GetActiveScene().buildIndex != 0;
-                StartCoroutine(SwitchGameMode(_StartupGameMode, asOverride));
-            }
+            bool asOverride = SceneManager.GetActiveScene().buildIndex != 0;
+            StartCoroutine(SwitchGameMode(_StartupGameMode, asOverride));
         }
 
         /// <summary>

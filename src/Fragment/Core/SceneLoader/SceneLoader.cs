@@ -16,7 +16,7 @@ namespace Fragment.Core.SceneLoader
         /// </summary>
         public IEnumerator LoadScene(int buildIndex, LoadSceneMode mode, bool setActive = false)
         {
-            SetLoadingScreenVisible(true);
+            _LoadingScreen.SetVisible(true);
 
             yield return SceneManager.LoadSceneAsync(buildIndex, mode);
 
@@ -25,15 +25,7 @@ namespace Fragment.Core.SceneLoader
                 SceneManager.SetActiveScene(SceneManager.GetSceneByBuildIndex(buildIndex));
             }
 
-            SetLoadingScreenVisible(false);
-        }
-
-        private void SetLoadingScreenVisible(bool visible)
-        {
-            if (_LoadingScreen != null)
-            {
-                _LoadingScreen.SetVisible(visible);
-            }
+            _LoadingScreen.SetVisible(false);
         }
     }
 }

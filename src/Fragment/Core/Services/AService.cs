@@ -14,11 +14,7 @@ namespace Fragment.Core.Services
 
         protected virtual void OnDestroy()
         {
-            // The kernel may already be gone when everything is torn down.
-            if (Kernel.HasInstance)
-            {
-                Kernel.UnregisterService<T>(this as T);
-            }
+            Kernel.UnregisterService<T>(this as T);
         }
     }
 }
