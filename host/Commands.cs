@@ -84,7 +84,8 @@ namespace Host
             else
             {
                 button.onClick.Invoke();
-                Engine.Step();
+                // Frames for what the click starts, such as a scene load, to show.
+                Engine.Wait(0.1f);
             }
         }
 

@@ -260,9 +260,13 @@ namespace Host
             Add<ProductCollector>(Station("ProductCollector", COLLECTOR));
 
             GameObject spawner = Make("TrashSpawner");
-            Transform[] points = { Make("SpawnPoint1", spawner).transform, Make("SpawnPoint2", spawner).transform };
-            points[0].position = new Vector3(2, 0, 2);
-            points[1].position = new Vector3(-2, 0, 2);
+            Vector3[] positions = { new Vector3(2, 0, 2), new Vector3(-2, 0, 2), new Vector3(0, 0, 2), new Vector3(2, 0, -2), new Vector3(-2, 0, -2), new Vector3(0, 0, -2) };
+            Transform[] points = new Transform[positions.Length];
+            for (int i = 0; i < points.Length; i++)
+            {
+                points[i] = Make("SpawnPoint" + (i + 1), spawner).transform;
+                points[i].position = positions[i];
+            }
             Add<TrashSpawner>(spawner, ("_TrashProvider", trash), ("_SpawnPoints", points));
         }
 
@@ -288,7 +292,7 @@ namespace Host
             GameObject station = Make(name);
             station.layer = STATION_LAYER;
             station.transform.position = position;
-            station.AddComponent<BoxCollider>();
+            Add<BoxCollider>(station, ("center", new Vector3(0, 1, 0)), ("size", new Vector3(1, 2, 1)));
             return station;
         }
 

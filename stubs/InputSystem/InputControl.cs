@@ -83,8 +83,8 @@ namespace UnityEngine.InputSystem
 
     public class Gamepad : InputDevice
     {
-        /// <summary>Only the d-pad: its controls are named left, up, right, down (bound as "dpad/up").</summary>
-        private Gamepad() : base("Gamepad", new[] { "left", "up", "right", "down" })
+        /// <summary>The d-pad, whose controls are named left, up, right, down (bound as "dpad/up"), and one face button.</summary>
+        private Gamepad() : base("Gamepad", new[] { "left", "up", "right", "down", "buttonSouth" })
         {
         }
 

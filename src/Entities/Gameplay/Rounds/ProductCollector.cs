@@ -19,7 +19,8 @@ namespace Entities.Gameplay.Rounds
             if (interactor.TryGetComponent<PlayerPickupController>(out PlayerPickupController pickupController)
                 && pickupController.CurrentlyHeldItem != null)
             {
-                return TryCollectItem(pickupController.CurrentlyHeldItem);
+                TryCollectItem(pickupController.CurrentlyHeldItem);
+                return true;
             }
 
             return false;
