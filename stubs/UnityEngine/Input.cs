@@ -28,9 +28,6 @@ namespace UnityEngine
 
     public static class Input
     {
-        /// <summary>True while the key is held.</summary>
-        public static bool GetKey(KeyCode key) => TryGetControl(key, out InputControl control) && control.IsPressed;
-
         /// <summary>True in the frame the key went down.</summary>
         public static bool GetKeyDown(KeyCode key) =>
             TryGetControl(key, out InputControl control) && control.WasPressedThisFrame;

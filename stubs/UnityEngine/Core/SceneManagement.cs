@@ -20,8 +20,6 @@ namespace UnityEngine.SceneManagement
         public int buildIndex => data?.buildIndex ?? -1;
         public string name => data?.name;
         public bool isLoaded => data != null && data.loaded;
-
-        public bool IsValid() => data != null;
     }
 
     public static class SceneManager
