@@ -42,7 +42,7 @@ namespace Tests
 
         private static T Set<T>(T o, string field, object value)
         {
-            o.GetType().GetField(field, (System.Reflection.BindingFlags)36).SetValue(o, value);
+            o.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(o, value);
             return o;
         }
 

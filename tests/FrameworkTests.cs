@@ -40,7 +40,7 @@ namespace Tests
             Assert.Equal(new[] { s, s }, got);
             Assert.True(Kernel.UnregisterService(s));
             Assert.Equal(BasePromise.PromiseState.Pending, Kernel.WhenService<Svc>().State);
-            typeof(Kernel).GetField("_instance", (System.Reflection.BindingFlags)40).SetValue(null, null);
+            typeof(Kernel).GetField("_instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
             Assert.ThrowsAny<Exception>(() => Kernel.RegisterService(s));
         }
 

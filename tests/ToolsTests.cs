@@ -148,7 +148,7 @@ namespace Tests
             object[] f = { "_Body", body, "_AngleLimits", new V2(-30, 10), "_MaxRecoilAngle", 5f, "_RecoilRecovery", 10f, "_RecoilSmoothing", 0.05f };
             for (int i = 0; i < 10; i += 2)
             {
-                c.GetType().GetField((string)f[i], (System.Reflection.BindingFlags)36).SetValue(c, f[i + 1]);
+                c.GetType().GetField((string)f[i], System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(c, f[i + 1]);
             }
             float Pitch() => Mathf.DeltaAngle(0, c.transform.localEulerAngles.x);
             c.LookInputSensitivity = 100;
