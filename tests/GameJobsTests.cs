@@ -275,13 +275,20 @@ namespace Tests
             HashSet<PhysicalItem> first = Items.ToHashSet();
             ToTrash();
             Assert.NotNull(Player.CurrentlyHeldItem);
+            Rounds.CollectProduct(Content.Gear);
             Rounds.StopRound();
             World.Run("wait 2.5", "click Retry");
+            Assert.Equal("", Windows);
+            Assert.True(On("PreRoundView"));
+            Assert.True(Player.transform.position == Vector3.zero);
             Assert.Empty(Items);
             Assert.Null(Player.CurrentlyHeldItem);
             World.Run("tap space", "wait 3.1");
             Assert.Equal(6, Items.Length);
             Assert.Subset(first, Items.ToHashSet());
+            Rounds.StopRound();
+            World.Run("wait 3");
+            Assert.Equal("0", Text("Score"));
             World.AssertNoExceptions();
         }
 

@@ -105,20 +105,16 @@ namespace Tests
         }
 
         [Fact]
-        public void RetryResetsTheRound()
+        public void AnItemHeldWhenGoingToTheMenuReturnsToThePool()
         {
             Round();
-            World.Run("press d", "wait 0.3", "release d");
-            Rounds.CollectProduct(Content.Gear);
+            ToTrash();
+            Assert.NotNull(Player.CurrentlyHeldItem);
             Rounds.StopRound();
-            World.Run("wait 2.5", "click Retry");
-            Assert.Equal("", Windows);
-            Assert.True(On("PreRoundView"));
-            Assert.True(Player.transform.position == Vector3.zero);
-            World.Run("tap space", "wait 3.1");
-            Rounds.StopRound();
-            World.Run("wait 3");
-            Assert.Equal("0", Text("Score"));
+            World.Run("wait 2.5", "click Menu", "click Play", "tap space", "wait 3.1");
+            Assert.Equal(6, Items.Length);
+            Assert.Null(Player.CurrentlyHeldItem);
+            World.AssertNoExceptions();
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System.Collections;
+using Entities.ItemSystem;
 using Fragment.Core;
 using Fragment.Core.GameModes;
 using Fragment.Core.SceneLoader;
@@ -29,6 +30,7 @@ namespace Entities.Gameplay.GameModes.Handlers
 
         public override IEnumerator ExitGameMode()
         {
+            Kernel.Service<ItemManager>().DespawnAllItems();
             yield break;
         }
 
