@@ -6,21 +6,16 @@ namespace UnityEngine.UI
 {
     public class Button : MonoBehaviour
     {
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
 
-        public bool interactable { get; set; } = true;
-
-        /// <summary>Interactable, and no enabled CanvasGroup on this object or above it forbids interaction.</summary>
+        /// <summary>No CanvasGroup on this object or above it forbids interaction.</summary>
         public bool IsInteractable()
         {
-            if (!interactable)
-                return false;
-
             for (Transform current = transform; current != null; current = current.parent)
             {
                 CanvasGroup group = current.GetComponent<CanvasGroup>();
 
-                if (group != null && group.enabled && !group.interactable)
+                if (group != null && !group.interactable)
                     return false;
             }
 

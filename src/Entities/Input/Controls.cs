@@ -17,12 +17,16 @@ namespace Entities.Input
 
         public class PlayerActions
         {
-            /// <summary>Vector2 from W A S D.</summary>
+            /// <summary>
+            /// Vector2 from W A S D.
+            /// </summary>
             public InputAction Move { get; } = new InputAction("Move", InputActionType.Value);
             public InputAction Interact { get; } = new InputAction("Interact", InputActionType.Button, "<Keyboard>/e");
             public InputAction Pickup { get; } = new InputAction("Pickup", InputActionType.Button, "<Keyboard>/space");
 
-            /// <summary>Held: started on press, canceled on release.</summary>
+            /// <summary>
+            /// Held: started on press, canceled on release.
+            /// </summary>
             public InputAction Blueprints { get; } = new InputAction("Blueprints", InputActionType.Button, "<Keyboard>/tab");
 
             public PlayerActions()

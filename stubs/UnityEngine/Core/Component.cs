@@ -18,27 +18,10 @@ namespace UnityEngine
         public T GetComponent<T>() => gameObject.GetComponent<T>();
 
         public bool TryGetComponent<T>(out T component) => gameObject.TryGetComponent(out component);
-
-        public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
     }
 
     public class Behaviour : Component
     {
-        private bool _enabled = true;
-
-        public bool enabled
-        {
-            get => _enabled;
-            set
-            {
-                bool wasRunning = Engine.IsRunning(gameObject);
-                _enabled = value;
-                if (wasRunning)
-                {
-                    Engine.Sync(this);
-                }
-            }
-        }
     }
 
     public class MonoBehaviour : Behaviour

@@ -180,8 +180,7 @@ namespace UnityEngine
                 behaviour.awoken = true;
                 Send(behaviour, "Awake");
             }
-            bool on = behaviour.enabled && IsRunning(behaviour.gameObject);
-            if (on && !behaviour.enableSent)
+            if (!behaviour.enableSent)
             {
                 behaviour.enableSent = true;
                 Send(behaviour, "OnEnable");
@@ -189,11 +188,6 @@ namespace UnityEngine
                 {
                     _pendingStart.Add(behaviour);
                 }
-            }
-            else if (!on && behaviour.enableSent)
-            {
-                behaviour.enableSent = false;
-                Send(behaviour, "OnDisable");
             }
         }
 
@@ -211,16 +205,18 @@ namespace UnityEngine
 
         private static void Deactivate(GameObject gameObject)
         {
-            foreach (MonoBehaviour behaviour in gameObject.components.OfType<MonoBehaviour>().ToList())
-            {
-                behaviour.StopAllCoroutines();
-                if (behaviour.enableSent)
-                {
-                    behaviour.enableSent = false;
-                    Send(behaviour, "OnDisable");
-                }
-            }
+            gameObject.components.OfType<MonoBehaviour>().ToList().ForEach(Disable);
             Children(gameObject).ForEach(child => Deactivate(child.gameObject));
+        }
+
+        private static void Disable(MonoBehaviour behaviour)
+        {
+            behaviour.StopAllCoroutines();
+            if (behaviour.enableSent)
+            {
+                behaviour.enableSent = false;
+                Send(behaviour, "OnDisable");
+            }
         }
 
         private static List<Transform> Children(GameObject gameObject)
@@ -293,7 +289,7 @@ namespace UnityEngine
             {
                 return;
             }
-            found.AddRange(gameObject.components.Where(c => !c.destroyed && (!(c is Behaviour b) || b.enabled)).OfType<T>());
+            found.AddRange(gameObject.components.Where(c => !c.destroyed).OfType<T>());
             Children(gameObject).ForEach(child => Collect(child.gameObject, found));
         }
 
@@ -362,9 +358,6 @@ namespace UnityEngine
                         float until = Time.time + wait.seconds;
                         coroutine.keepWaiting = () => Time.time < until;
                         return;
-                    case Coroutine other:
-                        coroutine.keepWaiting = () => !other.done;
-                        break;
                     case AsyncOperation operation:
                         coroutine.keepWaiting = () => !operation.isDone;
                         break;
@@ -405,13 +398,10 @@ namespace UnityEngine
                     gameObject.transform.Detach();
                     Kill(gameObject);
                     break;
-                case Transform _:
-                    break;
                 case Component component:
                     if (component is MonoBehaviour behaviour)
                     {
-                        behaviour.enabled = false;
-                        behaviour.StopAllCoroutines();
+                        Disable(behaviour);
                         if (behaviour.awoken)
                         {
                             Send(behaviour, "OnDestroy");
@@ -419,9 +409,6 @@ namespace UnityEngine
                     }
                     component.gameObject.components.Remove(component);
                     component.destroyed = true;
-                    break;
-                default:
-                    target.destroyed = true;
                     break;
             }
         }
@@ -510,13 +497,6 @@ namespace UnityEngine
         internal static T Clone<T>(T original, Transform parent, bool worldPositionStays) where T : Object
         {
             var map = new Dictionary<object, object>();
-            if (!(original is GameObject) && !(original is Component))
-            {
-                var asset = (T)Activator.CreateInstance(original.GetType(), true);
-                asset.name = original.name;
-                CopyFields(original, asset, map);
-                return asset;
-            }
             GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
             GameObject root = CopyHierarchy(source, map);
             root.name = source.name + "(Clone)";
@@ -556,10 +536,6 @@ namespace UnityEngine
             {
                 var clone = (Component)Activator.CreateInstance(component.GetType(), true);
                 clone.gameObject = copy;
-                if (component is Behaviour behaviour)
-                {
-                    ((Behaviour)clone).enabled = behaviour.enabled;
-                }
                 copy.components.Add(clone);
                 map[component] = clone;
             }
@@ -571,8 +547,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Copies what the engine serializes: public and [SerializeField] fields. References into the
-        /// cloned hierarchy point at the clones; [Serializable] objects, lists and arrays are copied deeply.
+        /// Copies what the engine serializes: public and [SerializeField] fields of values, strings and
+        /// objects. References into the cloned hierarchy point at the clones.
         /// </summary>
         private static void CopyFields(object source, object target, Dictionary<object, object> map)
         {
@@ -602,37 +578,8 @@ namespace UnityEngine
                 case Object asset:
                     copy = map.TryGetValue(asset, out object mapped) ? mapped : asset;
                     return true;
-                case Array array:
-                    var newArray = Array.CreateInstance(array.GetType().GetElementType(), array.Length);
-                    for (int i = 0; i < array.Length; i++)
-                    {
-                        TryCopy(array.GetValue(i), map, out object item);
-                        newArray.SetValue(item, i);
-                    }
-                    copy = newArray;
-                    return true;
-                case IList list when value.GetType().IsGenericType:
-                    var newList = (IList)Activator.CreateInstance(value.GetType());
-                    foreach (object element in list)
-                    {
-                        TryCopy(element, map, out object item);
-                        newList.Add(item);
-                    }
-                    copy = newList;
-                    return true;
             }
-            Type type = value.GetType();
-            if (type.IsValueType)
-            {
-                return true;
-            }
-            if (type.IsSerializable && !(value is Delegate) && type.Assembly != typeof(object).Assembly)
-            {
-                copy = Activator.CreateInstance(type, true);
-                CopyFields(value, copy, map);
-                return true;
-            }
-            return false;
+            return value.GetType().IsValueType;
         }
 
 #endregion

@@ -1,7 +1,6 @@
 // Stand-in for the engine's UnityEngine.GameObject (the engine can't be had here).
 using System;
 using System.Collections.Generic;
-using SceneManagement = UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -28,7 +27,6 @@ namespace UnityEngine
         public int layer { get; set; }
         public bool activeSelf { get; internal set; } = true;
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public SceneManagement.Scene scene => new SceneManagement.Scene(Root.rootScene);
 
         internal GameObject Root => transform.parent == null ? this : transform.parent.gameObject.Root;
 
@@ -82,16 +80,6 @@ namespace UnityEngine
         {
             component = GetComponent<T>();
             return component != null;
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            T found = GetComponent<T>();
-            for (int i = 0; found == null && i < transform.childCount; i++)
-            {
-                found = transform.GetChild(i).gameObject.GetComponentInChildren<T>();
-            }
-            return found;
         }
     }
 }

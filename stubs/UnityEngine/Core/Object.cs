@@ -16,8 +16,6 @@ namespace UnityEngine
 
         public static bool operator !=(Object a, Object b) => !(a == b);
 
-        public static implicit operator bool(Object o) => o != null;
-
         public static T Instantiate<T>(T original) where T : Object => Engine.Clone(original, null, true);
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Engine.Clone(original, parent, false);
@@ -29,15 +27,11 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) => Engine.Destroy(obj);
 
-        public static void Destroy(Object obj, float t) => Engine.Destroy(obj);
-
         public static void DontDestroyOnLoad(Object target) => Engine.DontDestroyOnLoad(target);
 
         /// <summary>
         /// Components of type T on the active objects of the loaded scenes, in hierarchy order.
         /// </summary>
         public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindLive<T>().ToArray();
-
-        public override string ToString() => name;
     }
 }

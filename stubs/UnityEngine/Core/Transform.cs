@@ -11,11 +11,7 @@ namespace UnityEngine
         public Vector3 localPosition { get; set; }
         public Quaternion localRotation { get; set; } = Quaternion.identity;
 
-        public Transform parent
-        {
-            get => _parent;
-            set => SetParent(value);
-        }
+        public Transform parent => _parent;
 
         public int childCount => _children.Count;
 
@@ -50,9 +46,6 @@ namespace UnityEngine
             get => rotation * Vector3.forward;
             set => rotation = Quaternion.LookRotation(value);
         }
-
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
         public Vector3 TransformPoint(Vector3 point) => position + rotation * point;
 

@@ -13,13 +13,11 @@ namespace UnityEngine
 
         public static float Abs(float f) => Math.Abs(f);
         public static float Atan2(float y, float x) => MathF.Atan2(y, x);
-        public static float Min(float a, float b) => a < b ? a : b;
         public static float Max(float a, float b) => a > b ? a : b;
 
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
         public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
         public static float Clamp01(float value) => Clamp(value, 0, 1);
-
 
         /// <summary>Equal within a millionth of the larger magnitude (or a few float epsilons near zero).</summary>
         public static bool Approximately(float a, float b)

@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.Quaternion (engine not available here): unit quaternion rotations, Euler angles in
 // the engine's order (around z, then x, then y), degrees throughout.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -123,13 +122,6 @@ namespace UnityEngine
 
         public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
 
-        /// <summary>Angle in degrees between two rotations.</summary>
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float d = MathF.Min(MathF.Abs(Dot(a, b)), 1);
-            return d > 0.999999f ? 0 : MathF.Acos(d) * 2 * Mathf.Rad2Deg;
-        }
-
         /// <summary>Spherical interpolation along the shorter arc, t clamped to 0..1.</summary>
         public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
         {
@@ -171,15 +163,6 @@ namespace UnityEngine
             var axis = new Vector3(q.x, q.y, q.z);
             Vector3 t = 2 * Vector3.Cross(axis, v);
             return v + q.w * t + Vector3.Cross(axis, t);
-        }
-
-        // Equal when they are (nearly) the same quaternion, as in the engine.
-        public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 0.999999f;
-        public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w);
         }
     }
 }

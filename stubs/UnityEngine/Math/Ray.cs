@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public struct Ray
     {
-        private Vector3 _direction;
+        private readonly Vector3 _direction;
 
         public Ray(Vector3 origin, Vector3 direction)
         {
@@ -11,13 +11,7 @@ namespace UnityEngine
             _direction = direction.normalized;
         }
 
-        public Vector3 origin { get; set; }
-
-        public Vector3 direction
-        {
-            get => _direction;
-            set => _direction = value.normalized;
-        }
+        public Vector3 origin { get; }
 
         public Vector3 GetPoint(float distance) => origin + _direction * distance;
     }

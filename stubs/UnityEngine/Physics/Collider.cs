@@ -3,8 +3,6 @@ namespace UnityEngine
 {
     public abstract class Collider : Component
     {
-        public bool isTrigger { get; set; }
-
         /// <summary>The point of the collider nearest to position; position itself when it lies inside.</summary>
         public abstract Vector3 ClosestPoint(Vector3 position);
 

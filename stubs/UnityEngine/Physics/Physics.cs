@@ -7,7 +7,7 @@ namespace UnityEngine
         private const float GROUND_FRICTION = 8f;
         private const float REST_SPEED = 0.05f;
 
-        public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
+        public static Vector3 gravity { get; } = new Vector3(0, -9.81f, 0);
 
         /// <summary>Fills results with the colliders the box touches; returns how many (at most results.Length).</summary>
         public static int OverlapBoxNonAlloc(Vector3 center, Vector3 halfExtents, Collider[] results,
@@ -21,7 +21,7 @@ namespace UnityEngine
                     break;
                 }
 
-                if (Sees(c, layerMask, queryTriggerInteraction) && c.OverlapsBox(center, halfExtents, orientation))
+                if (Sees(c, layerMask) && c.OverlapsBox(center, halfExtents, orientation))
                 {
                     results[count++] = c;
                 }
@@ -41,7 +41,7 @@ namespace UnityEngine
             bool found = false;
             foreach (Collider c in Object.FindObjectsOfType<Collider>())
             {
-                if (!Sees(c, layerMask, queryTriggerInteraction) || c.OverlapsSphere(ray.origin, radius))
+                if (!Sees(c, layerMask) || c.OverlapsSphere(ray.origin, radius))
                 {
                     continue;
                 }
@@ -55,7 +55,7 @@ namespace UnityEngine
                     float gap = (closest - p).magnitude - radius;
                     if (gap <= 1e-4f)
                     {
-                        hitInfo = new RaycastHit { collider = c, point = closest, distance = s };
+                        hitInfo = new RaycastHit { collider = c, distance = s };
                         found = true;
                         break;
                     }
@@ -78,10 +78,7 @@ namespace UnityEngine
                 }
 
                 Vector3 v = rb.velocity;
-                if (rb.useGravity)
-                {
-                    v += gravity * step;
-                }
+                v += gravity * step;
 
                 Vector3 p = rb.position + v * step;
                 if (p.y <= 0)
@@ -101,9 +98,6 @@ namespace UnityEngine
             }
         }
 
-        private static bool Sees(Collider c, int layerMask, QueryTriggerInteraction q)
-        {
-            return (layerMask & (1 << c.gameObject.layer)) != 0 && !(c.isTrigger && q == QueryTriggerInteraction.Ignore);
-        }
+        private static bool Sees(Collider c, int layerMask) => (layerMask & (1 << c.gameObject.layer)) != 0;
     }
 }

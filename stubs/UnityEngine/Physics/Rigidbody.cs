@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         public Vector3 velocity { get; set; }
         public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
 
         public Vector3 position
         {
@@ -19,16 +18,13 @@ namespace UnityEngine
             set => transform.rotation = value;
         }
 
-        /// <summary>Force and Acceleration act over one fixed step, Impulse and VelocityChange at once.</summary>
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+        /// <summary>Acceleration acts over one fixed step.</summary>
+        public void AddForce(Vector3 force, ForceMode mode)
         {
-            if (isKinematic)
+            if (!isKinematic)
             {
-                return;
+                velocity += force * Time.fixedDeltaTime;
             }
-
-            bool continuous = mode == ForceMode.Force || mode == ForceMode.Acceleration;
-            velocity += continuous ? force * Time.fixedDeltaTime : force;
         }
 
         public void MoveRotation(Quaternion rot) => rotation = rot;

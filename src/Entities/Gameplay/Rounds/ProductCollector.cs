@@ -31,14 +31,13 @@ namespace Entities.Gameplay.Rounds
             TryCollectItem(item);
         }
 
-        private bool TryCollectItem(PhysicalItem item)
+        private void TryCollectItem(PhysicalItem item)
         {
             if (item.ItemDefinition is not ProductDefinition productDefinition)
-                return false;
+                return;
 
             item.Despawn();
             Kernel.Service<RoundManager>().CollectProduct(productDefinition);
-            return true;
         }
     }
 }

@@ -8,7 +8,7 @@ namespace Fragment.Core.GameModes
         /// <summary>
         /// Holds a subclass instance; the engine serializes it by reference ([SerializeReference]).
         /// </summary>
-        [SerializeField] private AGameModeHandler _Handler;
+        [SerializeReference] private AGameModeHandler _Handler;
 
         public AGameModeHandler Handler => _Handler;
     }

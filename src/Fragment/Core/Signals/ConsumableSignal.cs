@@ -79,7 +79,7 @@ namespace Fragment.Core.Signals
 
             public int CompareTo(Listener other)
             {
-                // Equal priorities keep the order they were added in instead of counting as one.
+                // Equal priorities keep the order they were added in.
                 return Priority != other.Priority ? Priority.CompareTo(other.Priority) : _order.CompareTo(other._order);
             }
 
