@@ -18,7 +18,7 @@ namespace DG.Tweening
             Add(new Tweener(() => getter(), value => setter((int)Math.Round(value)), endValue, duration, null));
 
         /// <summary>Advances every playing tween that is not nested; one created now starts at the next update.</summary>
-        public static void ManualUpdate(float deltaTime, float unscaledDeltaTime)
+        public static void ManualUpdate(float deltaTime)
         {
             foreach (Tween tween in _tweens.ToArray())
             {

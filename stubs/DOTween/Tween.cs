@@ -8,8 +8,6 @@ namespace DG.Tweening
 {
     public abstract class Tween
     {
-        private const float DEFAULT_OVERSHOOT = 1.70158f;
-
         private bool _started;
 
         internal Tween(float duration, UnityEngine.Object target, Ease ease)
@@ -53,7 +51,7 @@ namespace DG.Tweening
             }
 
             Elapsed = Math.Clamp(time, 0f, Duration);
-            Apply(EaseManager.Evaluate(Ease, null, Elapsed, Duration, DEFAULT_OVERSHOOT, 0f));
+            Apply(EaseManager.Evaluate(Ease, null, Elapsed, Duration, 0f, 0f));
 
             if (Elapsed >= Duration)
                 IsActive = false;
@@ -77,7 +75,7 @@ namespace DG.Tweening
         private float? _fromValue;
 
         internal Tweener(Func<float> getter, Action<float> setter, float endValue, float duration,
-            UnityEngine.Object target) : base(duration, target, Ease.OutQuad)
+            UnityEngine.Object target) : base(duration, target, Ease.Linear)
         {
             _getter = getter;
             _setter = setter;

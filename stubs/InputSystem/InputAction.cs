@@ -1,5 +1,5 @@
 // Stand-in for Unity's Input System package (not available here): actions bound to the stand-in controls,
-// with the started / performed / canceled callbacks of Button, Value and PassThrough actions.
+// with the started / performed / canceled callbacks of Button and Value actions.
 using System;
 using System.Collections.Generic;
 
@@ -8,14 +8,11 @@ namespace UnityEngine.InputSystem
     public enum InputActionType
     {
         Value,
-        Button,
-        PassThrough
+        Button
     }
 
     public enum InputActionPhase
     {
-        Disabled,
-        Waiting,
         Started,
         Performed,
         Canceled
@@ -28,11 +25,9 @@ namespace UnityEngine.InputSystem
             new List<(InputControl Control, float X, float Y)>();
         private float _x;
         private float _y;
-        private InputControl _lastControl;
         private int _performedUpdate = -1;
 
-        public InputAction(string name = null, InputActionType type = default, string binding = null,
-            string interactions = null, string processors = null, string expectedControlType = null)
+        public InputAction(string name = null, InputActionType type = default, string binding = null)
         {
             this.name = name;
             this.type = type;
@@ -48,7 +43,6 @@ namespace UnityEngine.InputSystem
         public string name { get; }
         public InputActionType type { get; }
         public bool enabled { get; private set; }
-        public InputActionPhase phase { get; private set; }
 
         public void Enable()
         {
@@ -56,34 +50,14 @@ namespace UnityEngine.InputSystem
                 return;
 
             enabled = true;
-            phase = InputActionPhase.Waiting;
-            InputSystem.SetEnabled(this, true);
+            InputSystem.Enable(this);
         }
 
-        /// <summary>An action in progress is canceled first.</summary>
-        public void Disable()
-        {
-            if (!enabled)
-                return;
-
-            bool inProgress = _x != 0 || _y != 0;
-            _x = _y = 0;
-
-            if (inProgress)
-                Fire(InputActionPhase.Canceled, _lastControl);
-
-            Forget();
-            InputSystem.SetEnabled(this, false);
-        }
-
-        /// <summary>A composite reads as the normalized sum of its pressed parts; a float reads its length (1 or 0 for a button).</summary>
+        /// <summary>A composite reads as the normalized sum of its pressed parts.</summary>
         public TValue ReadValue<TValue>() where TValue : struct
         {
             if (typeof(TValue) == typeof(Vector2))
                 return (TValue)(object)new Vector2(_x, _y);
-
-            if (typeof(TValue) == typeof(float))
-                return (TValue)(object)MathF.Sqrt(_x * _x + _y * _y);
 
             throw new InvalidOperationException($"Cannot read a {typeof(TValue).Name} from action '{name}'");
         }
@@ -95,7 +69,6 @@ namespace UnityEngine.InputSystem
         internal void Forget()
         {
             enabled = false;
-            phase = InputActionPhase.Disabled;
             _x = _y = 0;
             _performedUpdate = -1;
         }
@@ -124,11 +97,8 @@ namespace UnityEngine.InputSystem
 
             _x = isActuated ? x / length : 0;
             _y = isActuated ? y / length : 0;
-            _lastControl = control;
 
-            if (type == InputActionType.PassThrough)
-                Fire(InputActionPhase.Performed, control);
-            else if (wasActuated && !isActuated)
+            if (wasActuated && !isActuated)
                 Fire(InputActionPhase.Canceled, control);
             else if (!wasActuated && isActuated)
             {
@@ -141,8 +111,6 @@ namespace UnityEngine.InputSystem
 
         private void Fire(InputActionPhase newPhase, InputControl control)
         {
-            phase = newPhase;
-
             if (newPhase == InputActionPhase.Performed)
                 _performedUpdate = InputSystem.UpdateCount;
 
@@ -150,43 +118,32 @@ namespace UnityEngine.InputSystem
                 : newPhase == InputActionPhase.Performed ? performed
                 : canceled;
 
-            handler?.Invoke(new CallbackContext(this, newPhase, control));
-
-            if (newPhase == InputActionPhase.Canceled && enabled)
-                phase = InputActionPhase.Waiting;
+            handler?.Invoke(new CallbackContext(newPhase, control));
         }
 
         public readonly struct CallbackContext
         {
-            internal CallbackContext(InputAction action, InputActionPhase phase, InputControl control)
+            internal CallbackContext(InputActionPhase phase, InputControl control)
             {
-                this.action = action;
                 this.phase = phase;
                 this.control = control;
             }
 
-            public InputAction action { get; }
             public InputActionPhase phase { get; }
             public InputControl control { get; }
             public bool started => phase == InputActionPhase.Started;
-            public bool performed => phase == InputActionPhase.Performed;
             public bool canceled => phase == InputActionPhase.Canceled;
-
-            public TValue ReadValue<TValue>() where TValue : struct => action.ReadValue<TValue>();
         }
     }
 
     public static class InputActionSetupExtensions
     {
-        public static void AddBinding(this InputAction action, string path, string interactions = null,
-            string processors = null, string groups = null) => action.AddPart(InputSystem.FindControl(path), 1, 0);
+        public static void AddBinding(this InputAction action, string path) => action.AddPart(InputSystem.FindControl(path), 1, 0);
 
-        /// <summary>Only "2DVector" (alias "Dpad") composites are known here.</summary>
-        public static CompositeSyntax AddCompositeBinding(this InputAction action, string composite,
-            string interactions = null, string processors = null)
+        /// <summary>Only "2DVector" composites are known here.</summary>
+        public static CompositeSyntax AddCompositeBinding(this InputAction action, string composite)
         {
-            if (!composite.Equals("2DVector", StringComparison.OrdinalIgnoreCase)
-                && !composite.Equals("Dpad", StringComparison.OrdinalIgnoreCase))
+            if (!composite.Equals("2DVector", StringComparison.OrdinalIgnoreCase))
                 throw new ArgumentException($"Unknown composite '{composite}'", nameof(composite));
 
             return new CompositeSyntax(action);
@@ -202,7 +159,7 @@ namespace UnityEngine.InputSystem
             }
 
             /// <summary>Parts: Up, Down, Left, Right.</summary>
-            public CompositeSyntax With(string name, string binding, string groups = null, string processors = null)
+            public CompositeSyntax With(string name, string binding)
             {
                 (float x, float y) = name.ToLowerInvariant() switch
                 {

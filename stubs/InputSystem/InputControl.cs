@@ -37,8 +37,6 @@ namespace UnityEngine.InputSystem
             IsPressed = false;
             _pressedUpdate = -1;
         }
-
-        public override string ToString() => device == this ? name : $"/{device.name}/{name}";
     }
 
     public abstract class InputDevice : InputControl

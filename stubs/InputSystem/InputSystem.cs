@@ -56,13 +56,7 @@ namespace UnityEngine.InputSystem
 
         internal static void Queue(InputControl control, bool pressed) => _pending.Add((control, pressed));
 
-        internal static void SetEnabled(InputAction action, bool enabled)
-        {
-            if (enabled)
-                _enabledActions.Add(action);
-            else
-                _enabledActions.Remove(action);
-        }
+        internal static void Enable(InputAction action) => _enabledActions.Add(action);
 
         /// <summary>Resolves a binding path such as "&lt;Keyboard&gt;/e" or "&lt;Gamepad&gt;/dpad/up".</summary>
         internal static InputControl FindControl(string path)

@@ -6,10 +6,6 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0,
-        Tab = 9,
-        Space = 32,
-        Alpha0 = 48,
         Alpha1 = 49,
         Alpha2 = 50,
         Alpha3 = 51,
@@ -18,12 +14,7 @@ namespace UnityEngine
         Alpha6 = 54,
         Alpha7 = 55,
         Alpha8 = 56,
-        Alpha9 = 57,
-        A = 97,
-        D = 100,
-        E = 101,
-        S = 115,
-        W = 119
+        Alpha9 = 57
     }
 
     public static class Input

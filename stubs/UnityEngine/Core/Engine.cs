@@ -110,7 +110,7 @@ namespace UnityEngine
                 RunStarts();
                 SendAll("Update");
                 RunCoroutines();
-                DG.Tweening.DOTween.ManualUpdate(FRAME_TIME, FRAME_TIME);
+                DG.Tweening.DOTween.ManualUpdate(FRAME_TIME);
                 SendAll("LateUpdate");
                 EndFrame();
             }
