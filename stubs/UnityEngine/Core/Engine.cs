@@ -167,7 +167,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Sends Awake once, then OnEnable or OnDisable as the behaviour's state now calls for.
+        /// Sends Awake once, then OnEnable unless it already had one since it was last disabled.
         /// </summary>
         internal static void Sync(Component component)
         {
