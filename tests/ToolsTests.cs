@@ -85,7 +85,8 @@ namespace Tests
                 new V(5, 6, 7) == V.zero.WithX(5).WithY(6).WithZ(7),
                 new V2(5, 6) == V2.zero.WithX(5).WithY(6),
                 V.down == VectorExtensions.GetPerpendicularVectorWithAngle(V.forward * 2, 90),
-                V.right == VectorExtensions.GetPerpendicularVectorWithAngle(V.up, 0)
+                V.right == VectorExtensions.GetPerpendicularVectorWithAngle(V.up, 0),
+                -V.right == VectorExtensions.GetPerpendicularVectorWithAngle(V.down, 0)
             }, Assert.True);
         }
 

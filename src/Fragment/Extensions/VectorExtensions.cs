@@ -16,9 +16,9 @@ namespace Fragment.Extensions
         {
             inputVector.Normalize();
             
-            // Crossing with world up would give zero when the input is up, so forward is used
+            // Crossing with world up would give zero when the input is up or down, so forward is used
             // there. The result is not unit length: for input (1,1,0) it is about 0.707 long.
-            Vector3 perpendicularVector = Vector3.Cross(inputVector, inputVector.Approximately(Vector3.up) ? Vector3.forward : Vector3.up);
+            Vector3 perpendicularVector = Vector3.Cross(inputVector, inputVector.Approximately(Vector3.up) || inputVector.Approximately(Vector3.down) ? Vector3.forward : Vector3.up);
             // Rotates about the input axis; for input forward and angle 0 the result is (-1,0,0).
             Vector3 randomPerpendicularVector = Quaternion.AngleAxis(angleDegrees, inputVector) * perpendicularVector;
             
