@@ -178,7 +178,7 @@ namespace Host
             var movement = Add<PlayerMovementController>(player, ("_VisualContainer", visual.transform), ("_VisualSmoothing", 0.1f));
             var detection = Add<PlayerInteractionDetection>(player,
                 ("_DetectionOrigin", detectionOrigin.transform),
-                ("_DetectionSize", new Vector3(1f, 1f, 1f)),
+                ("_DetectionSize", new Vector3(2f, 2f, 2f)),
                 ("_DetectionLayerMask", (LayerMask)((1 << ITEM_LAYER) | (1 << STATION_LAYER))));
             var interaction = Add<PlayerInteractionController>(player, ("_InteractionDetection", detection));
             var pickup = Add<PlayerPickupController>(player,

@@ -190,8 +190,12 @@ namespace Tests
         {
             Round();
             PhysicalItem item = Items.Single(i => i.transform.position == new Vector3(2, 0, 2));
+            World.Run("tap space");
+            Assert.Null(Player.CurrentlyHeldItem);
             ToTrash();
-            World.Run("wait 0.3");
+            World.Run("wait 0.02");
+            Assert.True((item.transform.position - Get("HoldPoint").transform.position).magnitude > 0.1f);
+            World.Run("wait 0.28");
             Assert.Same(item, Player.CurrentlyHeldItem);
             Assert.True((item.transform.position - Get("HoldPoint").transform.position).magnitude < 0.05f);
             float x = item.transform.position.x;

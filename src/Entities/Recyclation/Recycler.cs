@@ -55,19 +55,20 @@ namespace Entities.Recyclation
             }
         }
 
-        public void TryRecycleItem(PhysicalItem item)
+        public bool TryRecycleItem(PhysicalItem item)
         {
             if (CurrentState is not RecyclerState.Pending)
-                return;
+                return false;
 
             if (item.ItemDefinition is not TrashDefinition trashDefinition)
-                return;
+                return false;
 
             if (trashDefinition.ResultMaterial != _TargetMaterial)
-                return;
+                return false;
 
             item.Despawn();
             _recyclerCoroutine = StartCoroutine(RecycleItem(trashDefinition));
+            return true;
         }
 
         public override bool Interact(GameObject interactor, InteractionType interactionType)
@@ -90,8 +91,7 @@ namespace Entities.Recyclation
                 if (pickupController.CurrentlyHeldItem == null)
                     return false;
 
-                TryRecycleItem(pickupController.CurrentlyHeldItem);
-                return true;
+                return TryRecycleItem(pickupController.CurrentlyHeldItem);
             }
 
             return false;

@@ -24,6 +24,8 @@ namespace Entities.Recyclation
         private void OnDisable()
         {
             _LinkedRecycler.RecyclerStateChanged.RemoveListener(OnRecyclerStateChanged);
+            _LinkedRecycler.RecycleProgressChanged.RemoveListener(OnRecycleProgressChanged);
+            _LinkedRecycler.BurnProgressChanged.RemoveListener(OnBurnProgressChanged);
         }
 
         private void OnRecyclerStateChanged(RecyclerState newState)

@@ -13,6 +13,7 @@ namespace UnityEngine
 
         public static float Abs(float f) => Math.Abs(f);
         public static float Atan2(float y, float x) => MathF.Atan2(y, x);
+        public static float Ceil(float f) => MathF.Ceiling(f);
         public static float Max(float a, float b) => a > b ? a : b;
 
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;

@@ -19,8 +19,7 @@ namespace Entities.Gameplay.Rounds
             if (interactor.TryGetComponent<PlayerPickupController>(out PlayerPickupController pickupController)
                 && pickupController.CurrentlyHeldItem != null)
             {
-                TryCollectItem(pickupController.CurrentlyHeldItem);
-                return true;
+                return TryCollectItem(pickupController.CurrentlyHeldItem);
             }
 
             return false;
@@ -31,13 +30,14 @@ namespace Entities.Gameplay.Rounds
             TryCollectItem(item);
         }
 
-        private void TryCollectItem(PhysicalItem item)
+        private bool TryCollectItem(PhysicalItem item)
         {
             if (item.ItemDefinition is not ProductDefinition productDefinition)
-                return;
+                return false;
 
             item.Despawn();
             Kernel.Service<RoundManager>().CollectProduct(productDefinition);
+            return true;
         }
     }
 }

@@ -94,12 +94,12 @@ namespace Entities.Gameplay.Rounds
 
         private void OnWarmupCountdownChanged(float t)
         {
-            _WarmupCountdown.text = (t + 1).ToString("F0");
+            _WarmupCountdown.text = Mathf.Ceil(t).ToString("F0");
         }
         
         private void OnRoundCountdownChanged(float t)
         {
-            _RoundCountdown.text = (t + 1).ToString("F0");
+            _RoundCountdown.text = Mathf.Ceil(t).ToString("F0");
         }
     }
 }

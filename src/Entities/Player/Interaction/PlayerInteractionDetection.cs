@@ -33,7 +33,7 @@ namespace Entities.Player.Interaction
         {
             return Physics.OverlapBoxNonAlloc(
                 _DetectionOrigin.position,
-                _DetectionSize,
+                _DetectionSize / 2,
                 buffer,
                 _DetectionOrigin.rotation,
                 _DetectionLayerMask);

@@ -136,7 +136,7 @@ namespace Entities.Player.Interaction
             {
                 float easedProgress = Mathf.Clamp01(elapsed);
                 float evaluatedValue = EaseManager.Evaluate(
-                    _PickupEase, null, easedProgress, _PickupDuration,
+                    _PickupEase, null, easedProgress, 1f,
                     0f, 0f);
 
                 item.transform.position = Vector3.Lerp(item.transform.position, _PickupTarget.position, evaluatedValue);
