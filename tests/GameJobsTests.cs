@@ -60,7 +60,7 @@ namespace Tests
         internal static void ToTrash() => World.Run("press d", "press w", "wait 0.6", "release d", "release w", "tap space");
 
         [Fact]
-        public void Job01_StartMakesTheKernelAndOpensTheMenu()
+        public void StartMakesTheKernelAndOpensTheMenu()
         {
             World.StartHost();
             Kernel kernel = World.Find<Kernel>();
@@ -76,7 +76,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job02_MainMenuShowsTheVersionAndPlays()
+        public void MainMenuShowsTheVersionAndPlays()
         {
             World.StartHost();
             Assert.Equal(Application.version, Text("Version"));
@@ -87,7 +87,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job03_ConfirmDialogCancelsOrQuits()
+        public void ConfirmDialogCancelsOrQuits()
         {
             World.StartHost();
             World.Run("click Quit");
@@ -101,7 +101,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job04_NormalModeLoadsPlayerAndWorld()
+        public void NormalModeLoadsPlayerAndWorld()
         {
             World.StartHost();
             World.Find<Button>("Play").onClick.Invoke();
@@ -118,7 +118,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job05_RoundRunsWarmupRoundAndEnd()
+        public void RoundRunsWarmupRoundAndEnd()
         {
             Play();
             World.Run("tap space", "wait 0.7");
@@ -144,7 +144,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job06_PostRoundCountsTheScoreThenGoesToMenu()
+        public void PostRoundCountsTheScoreThenGoesToMenu()
         {
             Round();
             Rounds.CollectProduct(Content.Robot);
@@ -163,7 +163,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job07_MovementMovesAndTurnsThePlayer()
+        public void MovementMovesAndTurnsThePlayer()
         {
             Round();
             World.Run("press d", "wait 0.5", "release d");
@@ -174,7 +174,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job08_RoundStartSpawnsTrashAtEachPoint()
+        public void RoundStartSpawnsTrashAtEachPoint()
         {
             Play();
             World.Run("tap space", "wait 2.9");
@@ -186,7 +186,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job09_PickUpHoldsTheItemAndSpaceThrowsIt()
+        public void PickUpHoldsTheItemAndSpaceThrowsIt()
         {
             Round();
             PhysicalItem item = Items.Single(i => i.transform.position == new Vector3(2, 0, 2));
@@ -206,7 +206,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job10_RecyclerTurnsItsTrashIntoMaterial()
+        public void RecyclerTurnsItsTrashIntoMaterial()
         {
             Round();
             ToTrash();
@@ -224,7 +224,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job11_FabricatorMakesAProductFromItsRecipe()
+        public void FabricatorMakesAProductFromItsRecipe()
         {
             Round();
             World.Run("press w", "wait 1", "release w", "wait 0.5");
@@ -247,7 +247,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job12_CollectorTakesAProductForTheScore()
+        public void CollectorTakesAProductForTheScore()
         {
             Round();
             World.Run("press s", "wait 1", "release s", "wait 0.5");
@@ -262,7 +262,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job13_BlueprintsShowWhileTabIsHeld()
+        public void BlueprintsShowWhileTabIsHeld()
         {
             Play();
             World.Run("press tab");
@@ -273,7 +273,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job14_ANewRoundReturnsAllItemsToThePool()
+        public void ANewRoundReturnsAllItemsToThePool()
         {
             Round();
             HashSet<PhysicalItem> first = Items.ToHashSet();
@@ -297,7 +297,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job15_DisplaysFaceTheCamera()
+        public void DisplaysFaceTheCamera()
         {
             Play();
             Vector3 back = -Camera.main.transform.forward;
@@ -306,7 +306,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job21_StopRoundEndsTheRoundEarly()
+        public void StopRoundEndsTheRoundEarly()
         {
             Round();
             World.Run("wait 1");
