@@ -4,6 +4,7 @@ using Entities.UI.Components;
 using Fragment.Core.Signals;
 using UnityEngine;
 using DG.Tweening;
+using Scripts;
 
 namespace Entities.Fabrication
 {
@@ -55,7 +56,7 @@ namespace Entities.Fabrication
 
         private void SetCanvasGroupAlpha(CanvasGroup group, float alpha)
         {
-            group.DOFade(alpha, 0.3f).SetEase(Ease.OutCubic);
+            group.DOFade(alpha, DefaultTweening.UI_TWEEN_DURATION).SetEase(Ease.OutCubic);
         }
 
         private void ShowProgressBar(bool show)

@@ -2,6 +2,7 @@ using System;
 using DG.Tweening;
 using Entities.UI.Components;
 using Entities.Visual;
+using Scripts;
 using UnityEngine;
 
 namespace Entities.Recyclation
@@ -47,7 +48,7 @@ namespace Entities.Recyclation
 
         private void Show()
         {
-            _CanvasGroup.DOFade(1, .3f)
+            _CanvasGroup.DOFade(1, DefaultTweening.UI_TWEEN_DURATION)
                 .SetEase(Ease.OutCubic);
 
             _LinkedRecycler.RecycleProgressChanged.AddListener(OnRecycleProgressChanged);
@@ -68,7 +69,7 @@ namespace Entities.Recyclation
 
         private void Hide()
         {
-            _CanvasGroup.DOFade(0, .3f)
+            _CanvasGroup.DOFade(0, DefaultTweening.UI_TWEEN_DURATION)
                 .SetEase(Ease.OutCubic);
 
             _LinkedRecycler.RecycleProgressChanged.RemoveListener(OnRecycleProgressChanged);
