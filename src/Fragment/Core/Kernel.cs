@@ -145,9 +145,9 @@ namespace Fragment.Core
         {
             service = null;
             
-            if (_services.TryGetValue(typeof(T), out var service_))
+            if (_services.TryGetValue(typeof(T), out var storedService))
             {
-                if (service_ is T targetService)
+                if (storedService is T targetService)
                 {
                     service = targetService;
                     return true;
@@ -182,7 +182,6 @@ namespace Fragment.Core
             {
                 casterT = new PromiseCaster<T>();
                 _promises.Add(typeof(T), casterT);
-                _promises[typeof(T)] = casterT;
             }
 
             // This promise is resolved by DispatchPromise when T registers.
